@@ -128,9 +128,7 @@ public class RoundControl: MonoBehaviour
 
 					// Update circular managed "last 5 speed stats"
 					lastVelocities[writeIndex] = dynamism;
-					// The index wraps over 0..3 only, so slot 4 of the five is never written and
-					// stays 0 until the array is replaced.
-					writeIndex = (int)Mathf.Repeat(writeIndex + 1, 4);
+					writeIndex = (int)Mathf.Repeat(writeIndex + 1, 5);
 					// Skips the coast-down below so a held wheel does not keep its speed on top of
 					// the drag.
 					return;
