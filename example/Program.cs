@@ -7,11 +7,11 @@ using UnityEngine.UI;
 using Vuforia;
 using static VuforiaObjectLoader;
 
-// The wheel: a press on it, a drag of 20 degrees around its centre, a release, then frames until it stops.
+// The wheel: a press on it, a drag of 18 degrees around its centre, a release, then frames until it stops.
 var wheel = Scenes.Wheel();
 Engine.Frame();
 Engine.Frame(true, Scenes.OnWheel(0));
-Engine.Frame(true, Scenes.OnWheel(20));
+Engine.Frame(true, Scenes.OnWheel(18));
 for (int i = 0; i < 300; i++)
 	Engine.Frame();
 Console.WriteLine($"wheel: result \"{wheel.uiResultText.text}\", panel {wheel.uiResultPanel.color}, clicks heard {wheel.GetComponent<AudioSource>().plays}");

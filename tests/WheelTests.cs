@@ -30,8 +30,8 @@ public class WheelTests
 	[Fact]
 	public void CountedSpinShowsTheDivisionUnderThePinUntilTheNextPress()
 	{
-		var wheel = Flick(20);
-		Assert.Equal(19.92f, TurnOfNextFrame(wheel, true), 2);
+		var wheel = Flick(18);
+		Assert.Equal(17.92f, TurnOfNextFrame(wheel, true), 2);
 		for (int i = 0; i < 300; i++)
 			Engine.Frame();
 		int division = UnderPin(wheel);
