@@ -81,15 +81,20 @@ public class VuforiaObjectLoader : MonoBehaviour
 				// frames.
 				if (markers[i].currentObjectIndex != markers[i].wantedObjectIndex && loadRoutine == null)
 					loadRoutine = StartCoroutine(LoadObject(i));
+				// A disabled object shows again when its marker is found again.
+				if (markers[i].loadedObject != null)
+					markers[i].loadedObject.SetActive(true);
 
 				// With several markers tracked, the last one in the list sets the camera layers.
 				Camera.main.cullingMask = markers[i].cameraMask;
 				trackedAny++;
 			}
 
-			// Losing a marker always destroys its object, whatever onLost says.
-			if (!markers[i].isTracked && markers[i].loadedObject != null)
+			// Losing a marker deletes or disables its object, or leaves it, as onLost says.
+			if (!markers[i].isTracked && markers[i].loadedObject != null && markers[i].onLost == ObjectLostEvent.Delete)
 				DestroyLoadedObject(i);
+			else if (!markers[i].isTracked && markers[i].loadedObject != null && markers[i].onLost == ObjectLostEvent.Disable)
+				markers[i].loadedObject.SetActive(false);
 		}
 
 		helpPanel.SetActive(trackedAny == 0);
