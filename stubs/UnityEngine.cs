@@ -10,7 +10,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum KeyCode { Mouse0 }
-	public enum Space { World, Self }
+	public enum Space { World }
 	public class HideInInspector : Attribute { }
 
 	public struct Vector3
@@ -42,7 +42,6 @@ namespace UnityEngine
 			k = k.normalized;
 			return v * MathF.Cos(a) + Cross(k, v) * MathF.Sin(a) + k * (Dot(k, v) * (1 - MathF.Cos(a)));
 		}
-		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
 	}
 
 	public struct Color
@@ -100,12 +99,7 @@ namespace UnityEngine
 			Engine.scene.Remove(o as GameObject);
 		}
 		// Copies the object into the scene; the only objects copied here are blank placeholders.
-		public static Object Instantiate(Object original)
-		{
-			var copy = new GameObject(original.name + "(Clone)") { tag = ((GameObject)original).tag };
-			copy.transform.localPosition = ((GameObject)original).transform.localPosition;
-			return copy;
-		}
+		public static Object Instantiate(Object original) => new GameObject(original.name + "(Clone)");
 	}
 
 	public class GameObject : Object
