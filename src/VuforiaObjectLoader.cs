@@ -199,7 +199,7 @@ public class VuforiaObjectLoader : MonoBehaviour
 		// The model becomes a child of the marker so it follows tracking; Global keeps its prefab
 		// position relative to that parent.
 		markers[markerIndex].loadedObject = Instantiate(req.asset) as GameObject;
-		markers[markerIndex].loadedObject.transform.SetParent(markers[markerIndex].targetMarker.transform);
+		markers[markerIndex].loadedObject.transform.SetParent(markers[markerIndex].targetMarker.transform, false);
 
 		if (markers[markerIndex].loadSpace == ObjectPositioningType.Local)
 			markers[markerIndex].loadedObject.transform.localPosition = Vector3.zero;

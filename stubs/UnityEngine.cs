@@ -141,7 +141,13 @@ namespace UnityEngine
 		public Vector3 right { get; private set; } = Vector3.right;
 		public Vector3 up { get; private set; } = Vector3.up;
 		public Vector3 forward { get; private set; } = Vector3.forward;
-		public void SetParent(Transform parent) => this.parent = parent;
+		// As in the engine, the object keeps its place in the world unless worldPositionStays is false.
+		public void SetParent(Transform parent, bool worldPositionStays = true)
+		{
+			if (worldPositionStays)
+				localPosition = position - (parent == null ? Vector3.zero : parent.position);
+			this.parent = parent;
+		}
 		// The scripts turn only about world axes.
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{

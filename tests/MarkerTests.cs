@@ -28,6 +28,8 @@ public class MarkerTests
 	{
 		var loader = Scenes.Markers();
 		var marker = loader.markers[0];
+		marker.loadSpace = ObjectPositioningType.Global;
+		marker.targetMarker.transform.localPosition = new Vector3(0, 0, 5);
 		Engine.Frame();
 		Assert.True(loader.helpPanel.activeSelf);
 		Track(loader, TrackableBehaviour.Status.DETECTED);
@@ -37,6 +39,7 @@ public class MarkerTests
 		Assert.False(loader.loadingIcon.gameObject.activeSelf);
 		Assert.Equal("Models/Cube(Clone)", marker.loadedObject.name);
 		Assert.Same(marker.targetMarker.transform, marker.loadedObject.transform.parent);
+		Assert.Equal(marker.targetMarker.transform.position, marker.loadedObject.transform.position);
 		Assert.False(loader.helpPanel.activeSelf);
 		Assert.Equal(1 << 8, Camera.main.cullingMask);
 		var model = marker.loadedObject;
