@@ -145,7 +145,7 @@ namespace UnityEngine
 		public void SetParent(Transform parent, bool worldPositionStays = true)
 		{
 			if (worldPositionStays)
-				localPosition = position - (parent == null ? Vector3.zero : parent.position);
+				localPosition = position - parent.position;
 			this.parent = parent;
 		}
 		// The scripts turn only about world axes.
